@@ -1,0 +1,7 @@
+namespace Caldafen.Core
+{
+    public interface IPredicateEvaluator
+    {
+        bool? Evaluate(string predicate, string[] parameters);
+    }
+}

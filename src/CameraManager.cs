@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class CameraManager : MonoBehaviour
+{
+    public static CameraManager singleton;
+    private Transform target;
+
+    private float camSpeed;
+
+    private void Awake()
+    {
+        singleton = this;
+    }
+
+    // Update is called once per frame
+    private void LateUpdate()
+    {
+        Vector3 newPosition = Vector3.Lerp(transform.localPosition, Vector3.zero, camSpeed);
+        transform.localPosition = newPosition;
+    }
+
+
+    public void FollowPoint(Transform newTarget, float followSpeed)
+    {
+        target = newTarget;
+        transform.parent = target;
+        camSpeed = followSpeed;
+    }
+
+    public void FollowPoint(Transform newTarget)
+    {
+        target = newTarget;
+        transform.parent = target;
+    }
+
+    public void SetSpeed(float newValue)
+    {
+        camSpeed = Mathf.Abs(newValue) % 1f;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public interface IDamagable : IEventSystemHandler
+{
+    void TakeDamage(float damageValue);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public interface IDirectionalDamagable : IEventSystemHandler
+{
+    public void TakeDamage(float damageValue, Vector2 hitPoint);
+}

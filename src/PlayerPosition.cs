@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayerPosition : MonoBehaviour
+{
+    public static PlayerPosition activePosition;
+
+    private void Start()
+    {
+        activePosition = this;
+    }
+}
