@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Caldafen.Core;
 
-public class ClueLogSystem : MonoBehaviour
+public class ClueLogSystem : MonoBehaviour, IPredicateEvaluator
 {
     //singleton
     public static ClueLogSystem singleton;
@@ -46,6 +47,15 @@ public class ClueLogSystem : MonoBehaviour
             return true;
 
         return false;
+    }
+
+    //answers the dialogue condition "CheckKey" with CheckKey, and no other predicate
+    public bool? Evaluate(string predicate, string[] parameters)
+    {
+        if (predicate == nameof(CheckKey))
+            return CheckKey(parameters[0]);
+
+        return null;
     }
 
     //returns all of its ClueLogObject
