@@ -118,8 +118,10 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        /// <summary>The project's layer names; the built-in ones as in Unity, the host declares its own.</summary>
-        public static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        /// <summary>The project's 32 layer names; the built-in ones as in Unity, the host names its own
+        /// (user layers from 6 on).</summary>
+        public static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI",
+            "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
         public static int NameToLayer(string layerName) => Array.IndexOf(layerNames, layerName);
         public static string LayerToName(int layer) => layer >= 0 && layer < layerNames.Length ? layerNames[layer] : "";
     }
