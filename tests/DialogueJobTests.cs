@@ -8,21 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Jobs 14 to 21 of JOBS.md, each played from the start on the program's own scene.</summary>
-public class DialogueJobTests
+public class DialogueJobTests : SceneTests
 {
-    private readonly GameScene scene = GameScene.Build();
-    private readonly Commands commands;
-
-    public DialogueJobTests()
-    {
-        commands = new Commands(scene);
-    }
-
-    private string Run(params string[] lines) => Log.Capture(() =>
-    {
-        foreach (string line in lines) commands.Execute(line);
-    });
-
     private string Submit(float wait) => Run("submit press", "submit release", "wait " + wait);
 
     private string Text(string name) => scene[name].GetComponent<TextMeshProUGUI>().text.Trim();

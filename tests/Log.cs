@@ -18,3 +18,20 @@ public static class Log
         return writer.ToString();
     }
 }
+
+/// <summary>A test played from the start: the program's own scene, driven by its commands.</summary>
+public abstract class SceneTests
+{
+    protected readonly GameScene scene = GameScene.Build();
+    protected readonly Commands commands;
+
+    protected SceneTests()
+    {
+        commands = new Commands(scene);
+    }
+
+    protected string Run(params string[] lines) => Log.Capture(() =>
+    {
+        foreach (string line in lines) commands.Execute(line);
+    });
+}

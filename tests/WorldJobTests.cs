@@ -6,21 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Jobs 1-13 of JOBS.md, played through the example's scene and commands.</summary>
-public class WorldJobTests
+public class WorldJobTests : SceneTests
 {
-    private readonly GameScene scene = GameScene.Build();
-    private readonly Commands commands;
-
-    public WorldJobTests()
-    {
-        commands = new Commands(scene);
-    }
-
-    private string Run(params string[] lines) => Log.Capture(() =>
-    {
-        foreach (string line in lines) commands.Execute(line);
-    });
-
     private Vector3 At(string name) => scene[name].transform.position;
     private int AnimState(string name) => scene[name].GetComponent<Animator>().GetInteger("AnimState");
     private float HP => scene["HPBar"].GetComponent<Image>().fillAmount;
