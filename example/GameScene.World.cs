@@ -51,11 +51,13 @@ public partial class GameScene
         Set(Make("FieldStats", 0, 0, hud).AddComponent<UI_FieldStats>(), "hpBar", Make("HPBar", 0, 0, hud).AddComponent<Image>());
         Animator fade = Make("FadePanel", 0, 0, hud).AddComponent<Animator>();
 
-        GameObject camera = Make("Main Camera", 0, 1);
-        camera.transform.localPosition = new Vector3(0, 1, -10);
+        // CameraManager eases its rig onto the followed point; the camera sits back from the rig.
+        GameObject rig = Make("CameraRig", 0, 1);
+        rig.AddComponent<CameraManager>();
+        GameObject camera = Make("Main Camera", 0, 0, rig);
+        camera.transform.localPosition = new Vector3(0, 0, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
-        camera.AddComponent<CameraManager>();
 
         BuildPlayer();
 
