@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
@@ -21,6 +22,8 @@ public partial class Commands
     public Commands(GameScene scene)
     {
         this.scene = scene;
+        // As in Unity, the scene's first frame runs before the player can do anything.
+        Engine.Tick();
     }
 
     partial void ShowDialogue(StringBuilder text);
@@ -38,10 +41,17 @@ public partial class Commands
                 case "jump": Press(words[1], player.JumpInput); break;
                 case "attack": Press(words[1], player.ExecuteAttack); break;
                 case "dash": Press(words[1], player.ExecuteDash); break;
-                case "submit": Press(words[1], Find("DialogueManager").GetComponent<DialogueManager>().SubmitPressed); break;
+                case "submit": Press(words[1], context =>
+                {
+                    Find("DialogueManager").GetComponent<DialogueManager>().SubmitPressed(context);
+                    // The UI input module sends the same press to the selected button before the scripts' Update.
+                    GameObject selected = EventSystem.current.currentSelectedGameObject;
+                    if (context.performed && selected != null && selected.activeInHierarchy) selected.GetComponent<Button>()?.onClick.Invoke();
+                }); break;
                 case "wait": Engine.Run(Number(words[1])); break;
                 case "goto": scene["Player"].transform.position = new Vector3(Number(words[1]), Number(words[2])); break;
                 case "click":
+                    if (!Find(words[1]).activeInHierarchy) throw new ArgumentException(words[1] + " is not shown");
                     Find(words[1]).GetComponent<Button>().onClick.Invoke();
                     Engine.Tick();
                     break;

@@ -114,8 +114,9 @@ public class DialogueJobTests : SceneTests
         Assert.True(scene["Choice1"].activeInHierarchy);
         Assert.Equal("Not yet.", Text("Choice1Text"));
 
+        // A submit press at the choices clicks the selected first one, "Show a clue.", and no more.
+        Assert.DoesNotContain("Ends!!", Submit(1));
         // Shown a clue, the Elder reads its key through Clue: Check; the tags are typed whole.
-        Run("click Choice0", "wait 1");
         Submit(0.5f);
         Assert.Equal("Show me what you found.", Text("DialogueText"));
         Run("click ClueLogShort/knife", "click ClueLogShort/Present");
