@@ -35,6 +35,6 @@ public class CameraManager : MonoBehaviour
 
     public void SetSpeed(float newValue)
     {
-        camSpeed = Mathf.Abs(newValue) % 1f;
+        camSpeed = Mathf.Clamp01(Mathf.Abs(newValue));
     }
 }

@@ -37,7 +37,10 @@ public class CheckPointSystem : MonoBehaviour
     {
         animator.SetBool("Fade", true);
         yield return new WaitForSeconds(waitTime);
-        PlayerPosition.activePosition.transform.position = lastCPO.GetRespawnLocation().position;
+        if (lastCPO)
+        {
+            PlayerPosition.activePosition.transform.position = lastCPO.GetRespawnLocation().position;
+        }
         animator.SetBool("Fade", false);
     }
 

@@ -283,10 +283,11 @@ public class DialogueManager : MonoBehaviour
                 currentSentence = sentence;
             }
 
-            // Splitting on both parentheses turns "(wave) Hello" into "", "wave" and " Hello", so
-            // element 2 is the text after the closing parenthesis.
-            string[] dialogue = currentSentence.Split(new char[] { '(', ')' });
-            if (dialogue.Length > 1)
+            // Splitting at the first two parentheses turns "(wave) Hello" into "", "wave" and
+            // " Hello", so element 2 is the text after the closing parenthesis. Only a leading pair
+            // is stripped; a lone parenthesis or one after the text stays as written.
+            string[] dialogue = currentSentence.Split(new char[] { '(', ')' }, 3);
+            if (dialogue.Length > 2 && string.IsNullOrWhiteSpace(dialogue[0]))
             {
                 currentSentence = dialogue[2];
             }
@@ -495,7 +496,7 @@ public class DialogueManager : MonoBehaviour
     private void ParseTags()
     {
         // Each tag is read as "key: value"; "Fade: In" gives the key Fade and the value In after
-        // trimming.
+        // trimming. A tag with no colon, or more than one, is logged and skipped.
         tags = story.currentTags;
 
         foreach (string str in tags)
@@ -504,6 +505,7 @@ public class DialogueManager : MonoBehaviour
             if(pairValue.Length != 2)
             {
                 Debug.LogError("Sike! We didn't talk about more than name and value!");
+                continue;
             }
 
             string key = pairValue[0].Trim();
@@ -526,9 +528,8 @@ public class DialogueManager : MonoBehaviour
                     {
                         Debug.LogWarning(value + " is not the proper command for " + key);
                     }
-                    // After any Fade tag the story moves on at once, re-entering AdvanceDialogue
-                    // while this tag list is still being read.
-                    AdvanceDialogue();
+                    // The line then shows as any other; a Fade line with no text moves on at once
+                    // through AdvanceDialogue's blank-line step.
                     break;
                 case "Action":
                     if (!director)

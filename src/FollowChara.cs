@@ -52,7 +52,7 @@ public class FollowChara : MonoBehaviour
     {
         if (target != null && isFollowing)
         {
-            if (camColliders.Count > 0)
+            if (camColliders.Count > 0 || lastExited == null)
             {
                 target.position = transform.position;
             }

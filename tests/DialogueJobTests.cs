@@ -140,6 +140,31 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
+    public void Job17_BracketsUntaggedTagsAndFadeLinesKeepTheirText()
+    {
+        // The Elder's story swapped for one with brackets mid-line and alone, a tag with no colon, and
+        // a Fade tag on a line with text, each followed by more lines.
+        GameScene.Set(scene["Elder"].GetComponent<DialogueNPCTrigger>(), "inkJSON", new TextAsset(
+            "{\"inkVersion\":21,\"root\":[[\"^(quietly) The mill (the old one) burned.\",\"\\n\",\"^The ford (by the mill) floods.\",\"\\n\"," +
+            "\"^It was him (I think\",\"\\n\",\"^Listen. \",\"#\",\"^Shake\",\"/#\",\"\\n\",\"^It grows dark. \",\"#\",\"^Fade: Out\",\"/#\",\"\\n\"," +
+            "\"^Stay close.\",\"\\n\",[\"done\",{\"#n\":\"g-0\"}],null],\"done\",null],\"listDefs\":{}}"));
+        Run("goto 5 1", "wait 0.1");
+        Submit(1);
+        Assert.Equal("The mill (the old one) burned.", Text("DialogueText"));
+        Submit(1);
+        Assert.Equal("The ford (by the mill) floods.", Text("DialogueText"));
+        Submit(1);
+        Assert.Equal("It was him (I think", Text("DialogueText"));
+        Assert.Contains("Error: Sike!", Submit(1));
+        Assert.Equal("Listen.", Text("DialogueText"));
+        Submit(1);
+        Assert.Equal("It grows dark.", Text("DialogueText"));
+        Assert.True(scene["DialogueManager"].GetComponent<CameraFade>().fadeAmount > 0.5f);
+        Submit(1);
+        Assert.Equal("Stay close.", Text("DialogueText"));
+    }
+
+    [Fact]
     public void Job18_ScenarioTrigger()
     {
         string log = Run("goto 12 1", "wait 1");

@@ -174,11 +174,20 @@ public class WorldJobTests : SceneTests
         Assert.Equal(180, Camera.main.transform.position.x, 1);
         Run("call CameraFollower FollowingToggle", "wait 2");
         Assert.Equal(190, Camera.main.transform.position.x, 1);
+        // Following from outside every zone, before any zone was left, the camera keeps to the player.
+        GameScene outside = GameScene.Build();
+        outside["Player"].transform.position = new Vector3(165, 1);
+        new Commands(outside).Execute("wait 2");
+        Assert.Equal(165, Camera.main.transform.position.x, 1);
     }
 
     [Fact]
     public void Job13_RespawnFadesAndMovesThePlayerToTheLastCheckpoint()
     {
+        // Before any checkpoint, a respawn fades out and back in and leaves the player where he is.
+        Run("call CheckPointSystem RespawnCharacter", "wait 1.1");
+        Assert.False(scene["FadePanel"].GetComponent<Animator>().GetBool("Fade"));
+        Assert.Equal(0, At("Player").x, 2);
         Assert.Contains("Last registered CPO is on CheckPoint2", Run("goto 150 1", "wait 0.1"));
         Run("goto 180 1", "call CheckPointSystem RespawnCharacter");
         Assert.True(scene["FadePanel"].GetComponent<Animator>().GetBool("Fade"));

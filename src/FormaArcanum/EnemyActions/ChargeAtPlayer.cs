@@ -53,7 +53,7 @@ namespace FormaArcanum.EnemyActions
             // Get direction
             float currentPosition = transform.position.x;
             float playerPosition = _AIManager.GetTarget().transform.position.x;
-            float direction = (playerPosition - currentPosition) / Mathf.Abs(playerPosition - currentPosition);
+            float direction = Mathf.Sign(playerPosition - currentPosition);
 
             // Wait
             yield return new WaitForSeconds(delayBefore);
