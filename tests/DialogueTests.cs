@@ -7,8 +7,8 @@ using UnityEngine.Playables;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 14 to 21 of JOBS.md, each played from the start on the program's own scene.</summary>
-public class DialogueJobTests : SceneTests
+/// <summary>The clue log and the dialogue, each played from the start on the program's own scene.</summary>
+public class DialogueTests : SceneTests
 {
     private string Submit(float wait) => Run("submit press", "submit release", "wait " + wait);
 
@@ -37,7 +37,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job14_ClueLogSystem()
+    public void ClueLogAddsRemovesChecksAndLogsItsClues()
     {
         Run("wait 0.1");
         ClueLogSystem log = scene["Player"].GetComponent<ClueLogSystem>();
@@ -56,7 +56,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job15_ClueLogDisplays()
+    public void ClueLogDisplaysShowTheSelectedClueAndPresentOrCancel()
     {
         Run("wait 0.1", "menu ClueLogLong Debug Test Show", "wait 0.02", "click ClueLogLong/letter");
         CLO_Display longLog = scene["ClueLogLong"].GetComponent<CLO_Display>();
@@ -83,7 +83,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job16_NpcTrigger()
+    public void NpcTriggerShowsItsCueAndStartsTheStoryOnSubmit()
     {
         Submit(0.5f);
         Assert.False(Manager.dialogueIsPlaying);
@@ -97,7 +97,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job17_DialogueManager()
+    public void DialogueManagerTypesLinesRunsTagsAndChoicesToTheEnd()
     {
         Run("goto 5 1", "wait 0.1");
         Submit(0.1f);
@@ -140,7 +140,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job17_BracketsUntaggedTagsAndFadeLinesKeepTheirText()
+    public void BracketsUntaggedTagsAndFadeLinesKeepTheirText()
     {
         // The Elder's story swapped for one with brackets mid-line and alone, a tag with no colon, and
         // a Fade tag on a line with text, each followed by more lines.
@@ -165,7 +165,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job18_ScenarioTrigger()
+    public void ScenarioTriggerStartsItsConversationOnce()
     {
         string log = Run("goto 12 1", "wait 1");
         Assert.Equal("Pelronor! Over here.", Text("DialogueText"));
@@ -178,7 +178,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job19_TimelineCheck()
+    public void TimelineCheckPausesTheDirectorUntilTheNextAction()
     {
         ToAction();
         PlayableDirector director = scene["Director"].GetComponent<PlayableDirector>();
@@ -203,7 +203,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job20_SecondDialogueSystem()
+    public void ConversantsWalkTheNodesOfferingOnlyChoicesWhoseConditionsHold()
     {
         Run("wait 0.1");
         PlayerConversant conversant = scene["Player"].GetComponent<PlayerConversant>();
@@ -225,7 +225,7 @@ public class DialogueJobTests : SceneTests
     }
 
     [Fact]
-    public void Job21_TweenTrack()
+    public void TweenTrackMixesItsClipsOnTheDirector()
     {
         string log = Log.Capture(ToAction) + Run("wait 0.5");
         Playable mixer = scene["Director"].GetComponent<PlayableDirector>().playableGraph.GetRootPlayable(0).GetInput(0);

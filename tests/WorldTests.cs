@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1-13 of JOBS.md, played through the example's scene and commands.</summary>
-public class WorldJobTests : SceneTests
+/// <summary>The enemies, combat, the player, the camera and the checkpoints, played through the example's scene and commands.</summary>
+public class WorldTests : SceneTests
 {
     private Vector3 At(string name) => scene[name].transform.position;
     private int AnimState(string name) => scene[name].GetComponent<Animator>().GetInteger("AnimState");
@@ -14,7 +14,7 @@ public class WorldJobTests : SceneTests
     private static int Count(string text, string line) => Regex.Matches(text, "^" + Regex.Escape(line) + "\r?$", RegexOptions.Multiline).Count;
 
     [Fact]
-    public void Job01_ThugWaitsThenChargesAtThePlayer()
+    public void ThugWaitsThenChargesAtThePlayer()
     {
         Run("goto 36 1", "wait 0.5");
         Assert.Equal(40, At("Thug").x, 2);
@@ -27,7 +27,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job02_GunmanShootsNumberOfShotsAndStopsWhenThePlayerLeaves()
+    public void GunmanShootsNumberOfShotsAndStopsWhenThePlayerLeaves()
     {
         string log = Run("goto 57 1", "wait 0.1");
         Assert.Equal(1, AnimState("Gunman"));
@@ -39,7 +39,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job03_BigShieldGuardsAttacksAndTogglesItsGuard()
+    public void BigShieldGuardsAttacksAndTogglesItsGuard()
     {
         Run("goto 78.6 1", "wait 0.1");
         Assert.Equal(2, AnimState("BigShield"));
@@ -52,7 +52,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job04_BigGuardKicksWhenNotAttackedAndParriesAnInterceptedHit()
+    public void BigGuardKicksWhenNotAttackedAndParriesAnInterceptedHit()
     {
         Run("goto 98.6 1", "wait 2.5");
         Assert.Equal(3, AnimState("BigGuard"));
@@ -64,7 +64,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job05_ShieldShotgunShootsFromAfarAndTurtlesUpClose()
+    public void ShieldShotgunShootsFromAfarAndTurtlesUpClose()
     {
         Run("goto 115 1", "wait 1.5");
         Assert.Equal(2, AnimState("ShieldShotgun"));
@@ -75,7 +75,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job06_MenusDisplayTheTreeAndValidateTheActions()
+    public void MenusDisplayTheTreeAndValidateTheActions()
     {
         Assert.Equal("Sequence\n   wait Leaf\n   charge Leaf\n\n", Run("menu Thug Display Tree Hierarchy").Replace("\r", ""));
         Assert.DoesNotContain("Error", Run("menu Thug Validate AI Manager"));
@@ -86,7 +86,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job07_ChargerAimsAndChargesInTurnOnceThePlayerIsInRange()
+    public void ChargerAimsAndChargesInTurnOnceThePlayerIsInRange()
     {
         Run("wait 1");
         Assert.Equal(0, AnimState("Charger"));
@@ -101,7 +101,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job08_GunmanFacesThePlayerAfterTheDelay()
+    public void GunmanFacesThePlayerAfterTheDelay()
     {
         Run("goto 63 1", "wait 0.3");
         Assert.Equal(-1, scene["Gunman"].transform.localScale.x);
@@ -110,7 +110,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job09_PlayerHitsReachTheDamageDetectorsAndHurtBox()
+    public void PlayerHitsReachTheDamageDetectorsAndHurtBox()
     {
         // The crouching attack sends to the collider's root only.
         string log = Run("goto 38.6 1", "wait 0.1", "move 0 -1", "attack press", "attack release", "call Player CanMove", "move 0 0");
@@ -125,7 +125,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job10_EnemyHitsLowerTheHPBarOncePerEnable()
+    public void EnemyHitsLowerTheHPBarOncePerEnable()
     {
         Run("goto 78.6 1", "wait 0.1");
         Assert.Equal(0.85f, HP, 3);
@@ -138,7 +138,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job11_PlayerMovesJumpsCrouchesAttacksAndDashes()
+    public void PlayerMovesJumpsCrouchesAttacksAndDashes()
     {
         Run("move 1 0", "wait 1");
         Assert.InRange(scene["Player"].GetComponent<Rigidbody2D>().velocity.x, 5, 6);
@@ -162,7 +162,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job12_CameraFollowsHoldsAtTheLastZoneAndToggles()
+    public void CameraFollowsHoldsAtTheLastZoneAndToggles()
     {
         Run("goto 30 1", "wait 2");
         Assert.Equal(30, Camera.main.transform.position.x, 1);
@@ -182,7 +182,7 @@ public class WorldJobTests : SceneTests
     }
 
     [Fact]
-    public void Job13_RespawnFadesAndMovesThePlayerToTheLastCheckpoint()
+    public void RespawnFadesAndMovesThePlayerToTheLastCheckpoint()
     {
         // Before any checkpoint, a respawn fades out and back in and leaves the player where he is.
         Run("call CheckPointSystem RespawnCharacter", "wait 1.1");
