@@ -15,8 +15,7 @@ public class CameraManager : MonoBehaviour
     // Update is called once per frame
     private void LateUpdate()
     {
-        Vector3 newPosition = Vector3.Lerp(transform.localPosition, Vector3.zero, camSpeed);
-        transform.localPosition = newPosition;
+        transform.localPosition = Vector3.Lerp(transform.localPosition, Vector3.zero, camSpeed);
     }
 
 

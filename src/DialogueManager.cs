@@ -279,8 +279,7 @@ public class DialogueManager : MonoBehaviour
             {
                 int index = currentSentence.IndexOf(":"); //index of delineator
                 characterName = currentSentence.Substring(0, index); //name of charater
-                string sentence = currentSentence.Substring(index + 1); //sentence 
-                currentSentence = sentence;
+                currentSentence = currentSentence.Substring(index + 1); //sentence
             }
 
             // Splitting at the first two parentheses turns "(wave) Hello" into "", "wave" and

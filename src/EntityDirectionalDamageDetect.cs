@@ -6,8 +6,7 @@ public class EntityDirectionalDamageDetect : EntityDamageDetector, IDirectionalD
 {
     public virtual void TakeDamage(float damageValue, Vector2 hitPoint)
     {
-        string receviedDamaged = "Damage came from (" + hitPoint.x + ", " + hitPoint.y + ")";
-        Debug.Log(receviedDamaged);
+        Debug.Log("Damage came from (" + hitPoint.x + ", " + hitPoint.y + ")");
         TakeDamage(damageValue);
     }
 }

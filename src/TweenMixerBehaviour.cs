@@ -28,7 +28,7 @@ public class TweenMixerBehaviour : PlayableBehaviour
             // TransformTweenBehaviour.
             var clip = (ScriptPlayable<TransformTweenBehaviour>)playable.GetInput(i);
             float inputWeight = playable.GetInputWeight(i); // these are the weights you can use to determine how to blend.
-            TransformTweenBehaviour transform = clip.GetBehaviour();
+            TransformTweenBehaviour tween = clip.GetBehaviour();
             totalWeight += inputWeight;
         }        
     }    
